@@ -1,0 +1,34 @@
+namespace MelsaNor
+{
+    using Autodesk.Revit.Attributes;
+    using Autodesk.Revit.DB;
+    using Autodesk.Revit.UI;
+    using System;
+    using System.Runtime.CompilerServices;
+
+    [Transaction(TransactionMode.Manual), Regeneration(RegenerationOption.Manual)]
+    public class CmdUpgradeFile : IExternalCommand
+    {
+        /// <summary>
+        /// Opens the upgrade dialog modally and reports success regardless of what the dialog does;
+        /// only exceptions produce Failed.
+        /// </summary>
+        public Result Execute(ExternalCommandData cmdData, ref string msg, ElementSet elems)
+        {
+            try
+            {
+                if (cmdData == null)
+                {
+                    throw new ArgumentNullException("cmdData");
+                }
+                new UpgradeFileForm(cmdData).ShowDialog();
+                return Result.Succeeded;
+            }
+            catch (Exception exception)
+            {
+                msg = exception.Message;
+                return Result.Failed;
+            }
+        }
+    }
+}
