@@ -40,7 +40,7 @@ namespace MelsaNor
         {
             XmlDocument document = new XmlDocument();
             XmlNode newChild = document.CreateNode(XmlNodeType.XmlDeclaration, "", "");
-            newChild.InnerText += "version=\"1.0\" encoding=\"utf-8\"";
+            newChild.InnerText = "version=\"1.0\" encoding=\"utf-8\"";
             document.AppendChild(newChild);
             XmlElement element = document.CreateElement("", "AutoSaveSetting", "");
             element.SetAttribute("BackupFile", autoSave.ToString());
