@@ -51,7 +51,8 @@ namespace RevitHost
                 }
                 else if (words[0] == "idle")
                 {
-                    for (int i = 0; i < double.Parse(words[1]) * 10; i++)
+                    double ticks = double.Parse(words[1]) * 10;
+                    for (int i = 0; i < ticks; i++)
                     {
                         host.RaiseIdling();
                         Thread.Sleep(100);
