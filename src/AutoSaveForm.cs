@@ -74,7 +74,10 @@ namespace MelsaNor
                 bool autoSave = this.checkBox1.Checked;
                 double interval = Convert.ToDouble(this.textBox_interval.Text);
                 int fileCount = Convert.ToInt32(this.textBox_fileCount.Value.ToString());
-                AutoSaveSettingFileReadWriteKit.WriteMappingFile(fileName, autoSave, interval, fileCount);
+                if (!AutoSaveSettingFileReadWriteKit.WriteMappingFile(fileName, autoSave, interval, fileCount))
+                {
+                    MessageBox.Show("自动保存设置写入文件失败，仅本次运行有效！", "警告");
+                }
             }
         }
 
@@ -128,6 +131,11 @@ namespace MelsaNor
             catch (FormatException)
             {
                 MessageBox.Show("时间间隔输入格式有误！", "警告");
+                e.Cancel = true;
+            }
+            catch (OverflowException)
+            {
+                MessageBox.Show("时间间隔数值过大\n请修改！", "警告");
                 e.Cancel = true;
             }
         }

@@ -58,6 +58,7 @@ namespace MelsaNor
                     app.SetTimerInterval(form.Interval);
                     app.SetFileCount(form.FileCount);
                 }
+                form.Dispose();
                 return Result.Succeeded;
             }
             catch (Exception exception2)

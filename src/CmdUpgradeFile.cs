@@ -21,7 +21,9 @@ namespace MelsaNor
                 {
                     throw new ArgumentNullException("cmdData");
                 }
-                new UpgradeFileForm(cmdData).ShowDialog();
+                UpgradeFileForm form = new UpgradeFileForm(cmdData);
+                form.ShowDialog();
+                form.Dispose();
                 return Result.Succeeded;
             }
             catch (Exception exception)
