@@ -149,7 +149,7 @@ namespace MelsaNor
 
         public int FileCount=> Convert.ToInt32(this.textBox_fileCount.Value.ToString());
 
-        private bool IEqualityComparerDouble(double src, double dest)
+        private bool DoubleEqual(double src, double dest)
         {
             return (!DoubleLess(src, dest) && !DoubleLess(dest, src));
         }
@@ -157,12 +157,12 @@ namespace MelsaNor
         private bool DoubleLess(double src, double dest)
         {
             // Tolerance of 1e-9, so differences smaller than that count as equal.
-            return ((src - dest) < -9.9999999999999995E-10);
+            return ((src - dest) < -1E-9);
         }
 
         private bool DoubleGreater(double src, double dest)
         {
-            return ((src - dest) > 9.9999999999999995E-10);
+            return ((src - dest) > 1E-9);
         }
 
         private bool DoubleLessEqual(double src, double dest)

@@ -54,9 +54,8 @@ namespace MelsaNor
                 document.Save(fileName);
                 return true;
             }
-            catch (Exception exception)
+            catch (Exception)
             {
-                string message = exception.Message;
                 return false;
             }
         }

@@ -4,7 +4,6 @@ namespace MelsaNor
     using Autodesk.Revit.DB;
     using Autodesk.Revit.UI;
     using System;
-    using System.Runtime.CompilerServices;
     using System.Windows.Forms;
 
     [Transaction(TransactionMode.Manual), Regeneration(RegenerationOption.Manual)]
@@ -31,16 +30,15 @@ namespace MelsaNor
                     IExternalApplication application = loadedApplications[i];
                     try
                     {
-                        AutoSaveApp app2 = (AutoSaveApp) application;
-                        if (app2 != null)
+                        AutoSaveApp autoSaveApp = (AutoSaveApp) application;
+                        if (autoSaveApp != null)
                         {
-                            app = app2;
+                            app = autoSaveApp;
                             break;
                         }
                     }
-                    catch (Exception exception)
+                    catch (Exception)
                     {
-                        string message = exception.Message;
                     }
                 }
                 // Without the add-in there is nothing to pass the settings to, so the command
@@ -61,9 +59,9 @@ namespace MelsaNor
                 form.Dispose();
                 return Result.Succeeded;
             }
-            catch (Exception exception2)
+            catch (Exception exception)
             {
-                msg = exception2.Message;
+                msg = exception.Message;
                 return Result.Failed;
             }
         }

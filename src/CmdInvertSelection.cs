@@ -10,7 +10,6 @@ namespace MelsaNor
     using Autodesk.Revit.UI.Selection;
     using WelviVio.Revit;
     using System;
-    using System.Runtime.CompilerServices;
 
     [Transaction(TransactionMode.Manual), Regeneration(RegenerationOption.Manual)]
     public class CmdInvertSelection : IExternalCommand
@@ -71,7 +70,7 @@ namespace MelsaNor
             {
                 // Exact type comparison excludes electrical, mechanical and piping system
                 // elements, but not subclasses of them.
-                if ((!(element.GetType() == typeof(ElectricalSystem)) && !(element.GetType() == typeof(MechanicalSystem))) && !(element.GetType() == typeof(PipingSystem)))
+                if (element.GetType() != typeof(ElectricalSystem) && element.GetType() != typeof(MechanicalSystem) && element.GetType() != typeof(PipingSystem))
                 {
                     set.Insert(element);
                 }

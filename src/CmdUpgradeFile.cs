@@ -4,7 +4,6 @@ namespace MelsaNor
     using Autodesk.Revit.DB;
     using Autodesk.Revit.UI;
     using System;
-    using System.Runtime.CompilerServices;
 
     [Transaction(TransactionMode.Manual), Regeneration(RegenerationOption.Manual)]
     public class CmdUpgradeFile : IExternalCommand
