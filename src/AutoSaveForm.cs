@@ -18,7 +18,7 @@ namespace MelsaNor
         private Label label2;
         private CheckBox checkBox1;
         private Label label3;
-        private NumericUpDown textBox_fileCount;
+        private NumericUpDown numericUpDown_fileCount;
 
         public AutoSaveForm()
         {
@@ -48,16 +48,16 @@ namespace MelsaNor
             this.checkBox1.Checked = autoSave;
             this.textBox_interval.Text = interval.ToString();
             // NumericUpDown throws if the file holds a count below its Minimum of 1.
-            this.textBox_fileCount.Value = fileCount;
+            this.numericUpDown_fileCount.Value = fileCount;
             if (this.checkBox1.Checked)
             {
                 this.textBox_interval.Enabled = true;
-                this.textBox_fileCount.Enabled = true;
+                this.numericUpDown_fileCount.Enabled = true;
             }
             else
             {
                 this.textBox_interval.Enabled = false;
-                this.textBox_fileCount.Enabled = false;
+                this.numericUpDown_fileCount.Enabled = false;
             }
         }
 
@@ -73,7 +73,7 @@ namespace MelsaNor
                 string fileName = appRootPath + @"\Resources\AutoSaveSetting.xml";
                 bool autoSave = this.checkBox1.Checked;
                 double interval = Convert.ToDouble(this.textBox_interval.Text);
-                int fileCount = Convert.ToInt32(this.textBox_fileCount.Value.ToString());
+                int fileCount = Convert.ToInt32(this.numericUpDown_fileCount.Value.ToString());
                 if (!AutoSaveSettingFileReadWriteKit.WriteMappingFile(fileName, autoSave, interval, fileCount))
                 {
                     MessageBox.Show("自动保存设置写入文件失败，仅本次运行有效！", "警告");
@@ -86,22 +86,22 @@ namespace MelsaNor
             if (this.checkBox1.Checked)
             {
                 this.textBox_interval.Enabled = true;
-                this.textBox_fileCount.Enabled = true;
+                this.numericUpDown_fileCount.Enabled = true;
             }
             else
             {
                 this.textBox_interval.Enabled = false;
-                this.textBox_fileCount.Enabled = false;
+                this.numericUpDown_fileCount.Enabled = false;
             }
         }
 
-        private void textBox_fileCount_Validating(object sender, CancelEventArgs e)
+        private void numericUpDown_fileCount_Validating(object sender, CancelEventArgs e)
         {
             try
             {
                 // int.Parse rejects fractions and non-digits with FormatException; an out-of-range
                 // number throws OverflowException, which is not caught here.
-                double num = int.Parse(this.textBox_fileCount.Value.ToString());
+                double num = int.Parse(this.numericUpDown_fileCount.Value.ToString());
                 if (DoubleLessEqual(num, 0.0))
                 {
                     MessageBox.Show("备份文件数量必须大于0\n请修改！", "警告");
@@ -147,7 +147,7 @@ namespace MelsaNor
         /// </summary>
         public double Interval=>(Convert.ToDouble(this.textBox_interval.Text) * 60.0) * 1000.0;
 
-        public int FileCount=> Convert.ToInt32(this.textBox_fileCount.Value.ToString());
+        public int FileCount=> Convert.ToInt32(this.numericUpDown_fileCount.Value.ToString());
 
         private bool DoubleEqual(double src, double dest)
         {
@@ -193,8 +193,8 @@ namespace MelsaNor
             this.label2 = new Label();
             this.checkBox1 = new CheckBox();
             this.label3 = new Label();
-            this.textBox_fileCount = new NumericUpDown();
-            this.textBox_fileCount.BeginInit();
+            this.numericUpDown_fileCount = new NumericUpDown();
+            this.numericUpDown_fileCount.BeginInit();
             base.SuspendLayout();
             this.label1.AutoSize = true;
             this.label1.Location = new System.Drawing.Point(0x1d, 0x2b);
@@ -241,18 +241,18 @@ namespace MelsaNor
             this.label3.Size = new System.Drawing.Size(0x65, 12);
             this.label3.TabIndex = 6;
             this.label3.Text = "保存最近文件数";
-            this.textBox_fileCount.Location = new System.Drawing.Point(0x8d, 0x47);
-            this.textBox_fileCount.Minimum = new decimal(new int[] { 1, 0, 0, 0 });
-            this.textBox_fileCount.Name = "textBox_fileCount";
-            this.textBox_fileCount.Size = new System.Drawing.Size(0x2e, 0x15);
-            this.textBox_fileCount.TabIndex = 7;
-            this.textBox_fileCount.Value = new decimal(new int[] { 1, 0, 0, 0 });
-            this.textBox_fileCount.Validating += new CancelEventHandler(this.textBox_fileCount_Validating);
+            this.numericUpDown_fileCount.Location = new System.Drawing.Point(0x8d, 0x47);
+            this.numericUpDown_fileCount.Minimum = new decimal(new int[] { 1, 0, 0, 0 });
+            this.numericUpDown_fileCount.Name = "numericUpDown_fileCount";
+            this.numericUpDown_fileCount.Size = new System.Drawing.Size(0x2e, 0x15);
+            this.numericUpDown_fileCount.TabIndex = 7;
+            this.numericUpDown_fileCount.Value = new decimal(new int[] { 1, 0, 0, 0 });
+            this.numericUpDown_fileCount.Validating += new CancelEventHandler(this.numericUpDown_fileCount_Validating);
             this.AutoScaleDimensions = new System.Drawing.SizeF(6f, 12f);
             this.AutoScaleMode = AutoScaleMode.Font;
             base.CancelButton = this.button2;
             base.ClientSize = new System.Drawing.Size(0x11c, 0x8b);
-            base.Controls.Add(this.textBox_fileCount);
+            base.Controls.Add(this.numericUpDown_fileCount);
             base.Controls.Add(this.label3);
             base.Controls.Add(this.checkBox1);
             base.Controls.Add(this.label2);
@@ -270,7 +270,7 @@ namespace MelsaNor
             this.Text = "自动保存设置";
             base.FormClosing += new FormClosingEventHandler(this.AutoSaveForm_FormClosing);
             base.Load += new EventHandler(this.AutoSaveForm_Load);
-            this.textBox_fileCount.EndInit();
+            this.numericUpDown_fileCount.EndInit();
             base.ResumeLayout(false);
             base.PerformLayout();
         }
